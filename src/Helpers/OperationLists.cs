@@ -1,0 +1,34 @@
+using System;
+using System.Drawing;
+
+namespace Pixelizer.Helpers
+{
+    /// <summary>
+    /// The groups of image operations. A settings change restarts processing at its group.
+    /// </summary>
+    public static class OperationLists
+    {
+        /// <summary>
+        /// The groups, in the order they run.
+        /// </summary>
+        public enum SettingsIndex
+        {
+            Size,
+            Background,
+            Noise,
+            Colours
+        }
+
+        /// <summary>
+        /// Each group's operations in the order they run, indexed by SettingsIndex. An operation
+        /// returns the image it was given, changed, or a new one.
+        /// </summary>
+        public static readonly Func<Bitmap, Settings, Bitmap>[][] Operations =
+        {
+            new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.Resize, ImageOperations.Pixelate },
+            new Func<Bitmap, Settings, Bitmap>[] { },
+            new Func<Bitmap, Settings, Bitmap>[] { },
+            new Func<Bitmap, Settings, Bitmap>[] { }
+        };
+    }
+}
