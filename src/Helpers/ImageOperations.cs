@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace Pixelizer.Helpers
@@ -67,6 +69,156 @@ namespace Pixelizer.Helpers
 
         #endregion
 
+        #region Background
+
+        /// <summary>
+        /// The top-left pixel's colour is the background. A pixel whose RGB distance to it, as a
+        /// fraction of the largest distance, is at most RemoveThreshold becomes fully transparent:
+        /// every such pixel with RemoveGlobal, else those joined to the top-left pixel through such
+        /// pixels.
+        /// </summary>
+        public static Bitmap RemoveBackground(Bitmap image, Settings settings)
+        {
+            if (!settings.RemoveBackground)
+                return image;
+
+            int[] pixels = GetPixels(image);
+            Color background = Color.FromArgb(pixels[0]);
+            double largest = Math.Sqrt(3 * 255 * 255);
+            bool[] matches = pixels.Select(p => Distance(Color.FromArgb(p), background) / largest <= settings.RemoveThreshold).ToArray();
+
+            // A 4-neighbour flood fill from the top-left pixel, or every match at once
+            Stack<int> open = new Stack<int>(settings.RemoveGlobal ? Enumerable.Range(0, pixels.Length) : new[] { 0 });
+            while (open.Count > 0)
+            {
+                int i = open.Pop();
+                if (!matches[i])
+                    continue;
+
+                matches[i] = false;
+                pixels[i] = 0;
+
+                if (settings.RemoveGlobal)
+                    continue;
+                if (i % image.Width > 0)
+                    open.Push(i - 1);
+                if (i % image.Width < image.Width - 1)
+                    open.Push(i + 1);
+                if (i >= image.Width)
+                    open.Push(i - image.Width);
+                if (i + image.Width < pixels.Length)
+                    open.Push(i + image.Width);
+            }
+
+            return SetPixels(image, pixels);
+        }
+
+        #endregion
+
+        #region Noise
+
+        /// <summary>
+        /// BlurPasses passes of a 3x3 box blur.
+        /// </summary>
+        public static Bitmap Blur(Bitmap image, Settings settings)
+        {
+            if (!settings.Blur)
+                return image;
+
+            int[] pixels = GetPixels(image);
+            for (int pass = 0; pass < settings.BlurPasses; pass++)
+            {
+                int[] source = pixels;
+                pixels = new int[source.Length];
+
+                for (int y = 0; y < image.Height; y++)
+                {
+                    for (int x = 0; x < image.Width; x++)
+                    {
+                        pixels[y * image.Width + x] = Average(source, image.Width,
+                            Math.Max(x - 1, 0), Math.Max(y - 1, 0), Math.Min(x + 2, image.Width), Math.Min(y + 2, image.Height));
+                    }
+                }
+            }
+
+            return SetPixels(image, pixels);
+        }
+
+        /// <summary>
+        /// Maps every non-transparent pixel to the nearest palette colour, with Floyd-Steinberg
+        /// error diffusion scaled by DitherStrength / 100. An empty palette is first filled with
+        /// NumberOfColours colours made from the image by median cut.
+        /// </summary>
+        public static Bitmap MapToPalette(Bitmap image, Settings settings)
+        {
+            int[] pixels = GetPixels(image);
+            List<RGB> palette = settings.palette.Colours;
+
+            if (palette.Count == 0)
+                palette.AddRange(MedianCut(pixels.Select(p => Color.FromArgb(p)).Where(c => c.A > 0).ToList(), settings.NumberOfColours));
+
+            float strength = settings.DitherStrength / 100f;
+            float[][] error = pixels.Select(p => new float[3]).ToArray();
+
+            for (int i = 0; i < pixels.Length && palette.Count > 0; i++)
+            {
+                Color c = Color.FromArgb(pixels[i]);
+                if (c.A == 0)
+                    continue;
+
+                float[] wanted = { c.R + error[i][0], c.G + error[i][1], c.B + error[i][2] };
+                RGB nearest = palette.OrderBy(p => Square(p.R - wanted[0]) + Square(p.G - wanted[1]) + Square(p.B - wanted[2])).First();
+                pixels[i] = Color.FromArgb(c.A, nearest.R, nearest.G, nearest.B).ToArgb();
+
+                // What the nearest colour missed goes on to the pixels not yet mapped
+                float[] missed = { (wanted[0] - nearest.R) * strength, (wanted[1] - nearest.G) * strength, (wanted[2] - nearest.B) * strength };
+                int x = i % image.Width;
+                bool below = i + image.Width < pixels.Length;
+                Spread(error, missed, x < image.Width - 1, i + 1, 7 / 16f);
+                Spread(error, missed, below && x > 0, i + image.Width - 1, 3 / 16f);
+                Spread(error, missed, below, i + image.Width, 5 / 16f);
+                Spread(error, missed, below && x < image.Width - 1, i + image.Width + 1, 1 / 16f);
+            }
+
+            return SetPixels(image, pixels);
+        }
+
+        static void Spread(float[][] error, float[] missed, bool inside, int i, float share)
+        {
+            for (int channel = 0; inside && channel < 3; channel++)
+                error[i][channel] += missed[channel] * share;
+        }
+
+        /// <summary>
+        /// Up to count colours for the given ones: the box of colours with the widest channel is
+        /// split at its median until there are count boxes, or none has two colours; each box
+        /// gives its average.
+        /// </summary>
+        static List<RGB> MedianCut(List<Color> colours, int count)
+        {
+            Func<Color, int>[] channels = { c => c.R, c => c.G, c => c.B };
+            List<List<Color>> boxes = new List<List<Color>>();
+            if (colours.Count > 0)
+                boxes.Add(colours);
+
+            while (boxes.Count < count)
+            {
+                var widest = boxes.SelectMany(box => channels.Select(channel => new { box, channel, range = box.Max(channel) - box.Min(channel) }))
+                    .OrderByDescending(b => b.range).First();
+                if (widest.range == 0)
+                    break;
+
+                List<Color> sorted = widest.box.OrderBy(widest.channel).ToList();
+                boxes.Remove(widest.box);
+                boxes.Add(sorted.GetRange(0, sorted.Count / 2));
+                boxes.Add(sorted.GetRange(sorted.Count / 2, sorted.Count - sorted.Count / 2));
+            }
+
+            return boxes.Select(box => new RGB((int)Math.Round(box.Average(c => c.R)), (int)Math.Round(box.Average(c => c.G)), (int)Math.Round(box.Average(c => c.B)))).ToList();
+        }
+
+        #endregion
+
         #region Pixels
 
         /// <summary>
@@ -100,6 +252,16 @@ namespace Pixelizer.Helpers
 
             image.UnlockBits(data);
             return image;
+        }
+
+        static double Distance(Color a, Color b)
+        {
+            return Math.Sqrt(Square(a.R - b.R) + Square(a.G - b.G) + Square(a.B - b.B));
+        }
+
+        static float Square(float value)
+        {
+            return value * value;
         }
 
         /// <summary>

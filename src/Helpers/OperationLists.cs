@@ -26,8 +26,8 @@ namespace Pixelizer.Helpers
         public static readonly Func<Bitmap, Settings, Bitmap>[][] Operations =
         {
             new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.Resize, ImageOperations.Pixelate },
-            new Func<Bitmap, Settings, Bitmap>[] { },
-            new Func<Bitmap, Settings, Bitmap>[] { },
+            new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.RemoveBackground },
+            new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.Blur, ImageOperations.MapToPalette },
             new Func<Bitmap, Settings, Bitmap>[] { }
         };
     }

@@ -114,7 +114,7 @@ namespace Pixelizer.Tests
                 Assert.Equal("Pixelizer: Yes No", ui.Dialogs[1]);
                 Assert.True(ui.Form.Visible);
 
-                ui.Click("openToolStripMenuItem", null, "Yes", ui.Save(Plain(), "again.png"), "Open");
+                ui.Open(ui.Save(Plain(), "again.png"));
                 ui.Click("exitToolStripMenuItem");
 
                 Assert.Equal(4, ui.Dialogs.Count);

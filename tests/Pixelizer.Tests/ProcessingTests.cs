@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using Pixelizer.Helpers;
 using Xunit;
 
@@ -45,6 +47,38 @@ namespace Pixelizer.Tests
                 ui.Send("changePixelationV", "4");
                 Assert.Equal(new Size(15, 23), ui.After.Size);
             }
+        }
+
+        [Fact]
+        public void BackgroundIsWithinTheThresholdAndJoinedUnlessGlobal()
+        {
+            // 44 of the largest distance 441.7 is just under a tenth, 45 just over
+            Color[] row = { Color.White, Color.FromArgb(255, 255, 211), Color.FromArgb(255, 255, 210), Color.White };
+            Settings settings = new Settings { RemoveThreshold = 0.1f };
+            Bitmap joined = ImageOperations.RemoveBackground(Row(row), settings);
+            settings.RemoveGlobal = true;
+            Bitmap global = ImageOperations.RemoveBackground(Row(row), settings);
+
+            Assert.Equal(new[] { 0, 0, 255, 255 }, Enumerable.Range(0, 4).Select(x => (int)joined.GetPixel(x, 0).A));
+            Assert.Equal(new[] { 0, 0, 255, 0 }, Enumerable.Range(0, 4).Select(x => (int)global.GetPixel(x, 0).A));
+        }
+
+        [Fact]
+        public void PaletteIsMadeToSizeAndMappedToTheNearestColour()
+        {
+            Settings settings = new Settings { NumberOfColours = 3, DitherStrength = 0 };
+            Color[] greys = Enumerable.Range(0, 64).Select(i => Color.FromArgb(i * 4, i * 4, i * 4)).ToArray();
+            ImageOperations.MapToPalette(Row(greys), settings);
+            Assert.Equal(3, settings.palette.Colours.Count);
+
+            settings.palette.Colours = new List<RGB> { new RGB(0, 0, 0), new RGB(255, 255, 255) };
+            Color dark = Color.FromArgb(100, 100, 100);
+            Bitmap plain = ImageOperations.MapToPalette(Row(dark, dark, dark, Color.FromArgb(200, 200, 200)), settings);
+            Assert.Equal(new[] { 0, 0, 0, 255 }, Enumerable.Range(0, 4).Select(x => (int)plain.GetPixel(x, 0).R));
+
+            settings.DitherStrength = 100;
+            Bitmap dithered = ImageOperations.MapToPalette(Row(dark, dark, dark, dark), settings);
+            Assert.Contains(255, Enumerable.Range(0, 4).Select(x => (int)dithered.GetPixel(x, 0).R));
         }
 
         [Fact]

@@ -81,9 +81,13 @@ namespace Pixelizer.Tests
             Idle();
         }
 
+        /// <summary>
+        /// Opens the image, saying Yes to the unsaved-changes question when it comes.
+        /// </summary>
         public void Open(string path, params string[] answers)
         {
-            Click("openToolStripMenuItem", new[] { path, "Open" }.Concat(answers).ToArray());
+            string[] unsaved = Helper.HasMadeChanges ? new[] { null, "Yes" } : new string[0];
+            Click("openToolStripMenuItem", unsaved.Concat(new[] { path, "Open" }).Concat(answers).ToArray());
         }
 
         void Expect(string[] answers)
@@ -115,7 +119,7 @@ namespace Pixelizer.Tests
 
         void Answer()
         {
-            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form && f.Visible);
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is FormMain) && f.Visible);
             if (dialog == null)
                 return;
 
@@ -123,12 +127,13 @@ namespace Pixelizer.Tests
             Button[] buttons = controls.OfType<Button>().Where(b => b.Visible).ToArray();
             Dialogs.Add(dialog.Text + ": " + string.Join(" ", buttons.Select(b => b.Text.Replace("&", ""))));
 
+            // An unexpected dialog, or one that is not the file dialog expected, is closed
             string[] answer = Answers.Count > 0 ? Answers.Dequeue() : new[] { null, "Cancel" };
-            if (answer[0] != null)
-                controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = answer[0];
-
+            ComboBox fileName = controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
             Button button = buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer[1]);
-            if (button == null)
+            if (answer[0] != null && fileName != null)
+                fileName.Text = answer[0];
+            if (button == null || (answer[0] != null && fileName == null))
                 dialog.Close();
             else
                 button.PerformClick();
