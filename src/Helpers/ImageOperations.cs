@@ -219,7 +219,151 @@ namespace Pixelizer.Helpers
 
         #endregion
 
+        #region Colours
+
+        /// <summary>
+        /// Turns the colours about the grey axis: 50 leaves them, 0 and 100 turn them half a turn
+        /// either way.
+        /// </summary>
+        public static Bitmap Hue(Bitmap image, Settings settings)
+        {
+            double angle = (settings.Hue - 50) / 50.0 * Math.PI;
+            double third = (1 - Math.Cos(angle)) / 3, sin = Math.Sin(angle) / Math.Sqrt(3);
+            double a = Math.Cos(angle) + third, b = third - sin, c = third + sin;
+
+            return MapPixels(image, p => new[] { a * p.R + b * p.G + c * p.B, c * p.R + a * p.G + b * p.B, b * p.R + c * p.G + a * p.B });
+        }
+
+        /// <summary>
+        /// 0 makes the image grey, 50 leaves it and 100 doubles each colour's distance from grey.
+        /// </summary>
+        public static Bitmap Saturation(Bitmap image, Settings settings)
+        {
+            double amount = settings.Saturation / 50.0;
+
+            return MapPixels(image, p =>
+            {
+                double grey = 0.299 * p.R + 0.587 * p.G + 0.114 * p.B;
+                return new[] { grey + (p.R - grey) * amount, grey + (p.G - grey) * amount, grey + (p.B - grey) * amount };
+            });
+        }
+
+        /// <summary>
+        /// 0 makes the image black, 50 leaves it and 100 makes it white.
+        /// </summary>
+        public static Bitmap Brightness(Bitmap image, Settings settings)
+        {
+            double offset = (settings.Brightness - 50) / 50.0 * 255;
+            return MapChannels(image, v => v + offset);
+        }
+
+        /// <summary>
+        /// 0 makes the image flat grey, 50 leaves it and 100 spreads it four times as far from
+        /// the middle.
+        /// </summary>
+        public static Bitmap Contrast(Bitmap image, Settings settings)
+        {
+            double amount = Math.Pow(settings.Contrast / 50.0, 2);
+            return MapChannels(image, v => (v - 128) * amount + 128);
+        }
+
+        /// <summary>
+        /// Below 50 darkens the mid tones (a gamma of up to 4 at 0), above 50 lightens them (down
+        /// to 1/4 at 100).
+        /// </summary>
+        public static Bitmap Gamma(Bitmap image, Settings settings)
+        {
+            double gamma = Math.Pow(4, (50 - settings.Gamma) / 50.0);
+            return MapChannels(image, v => 255 * Math.Pow(v / 255, gamma));
+        }
+
+        /// <summary>
+        /// Each pixel whose brightness (the mean of R, G and B) is at least HighlightThreshold
+        /// moves HighlightIntensity percent of the way to HighlightColour.
+        /// </summary>
+        public static Bitmap Highlight(Bitmap image, Settings settings)
+        {
+            if (!settings.Highlight)
+                return image;
+
+            double amount = settings.HighlightIntensity / 100;
+            RGB colour = settings.HighlightColour;
+
+            return MapPixels(image, p => (p.R + p.G + p.B) / 3.0 < settings.HighlightThreshold
+                ? new double[] { p.R, p.G, p.B }
+                : new[] { p.R + (colour.R - p.R) * amount, p.G + (colour.G - p.G) * amount, p.B + (colour.B - p.B) * amount });
+        }
+
+        /// <summary>
+        /// OutlineWidth passes, each turning every pixel whose alpha is at most
+        /// OutlineOutAlphaThreshold, and that touches (on 4 sides, or 8 with OutlineOnDiagonals) a
+        /// pixel whose alpha is at least OutlineInAlphaThreshold, into the opaque OutlineColour.
+        /// </summary>
+        public static Bitmap Outline(Bitmap image, Settings settings)
+        {
+            if (!settings.OutlineImage)
+                return image;
+
+            int[] pixels = GetPixels(image);
+            int colour = Color.FromArgb(settings.OutlineColour.R, settings.OutlineColour.G, settings.OutlineColour.B).ToArgb();
+
+            for (int pass = 0; pass < settings.OutlineWidth; pass++)
+            {
+                int[] source = (int[])pixels.Clone();
+
+                for (int i = 0; i < pixels.Length; i++)
+                {
+                    int x = i % image.Width, y = i / image.Width;
+                    if (Color.FromArgb(source[i]).A > settings.OutlineOutAlphaThreshold)
+                        continue;
+
+                    for (int dy = -1; dy <= 1; dy++)
+                    {
+                        for (int dx = -1; dx <= 1; dx++)
+                        {
+                            bool touches = (dx == 0) != (dy == 0) || (dx != 0 && settings.OutlineOnDiagonals);
+                            if (touches && x + dx >= 0 && x + dx < image.Width && y + dy >= 0 && y + dy < image.Height &&
+                                Color.FromArgb(source[i + dy * image.Width + dx]).A >= settings.OutlineInAlphaThreshold)
+                                pixels[i] = colour;
+                        }
+                    }
+                }
+            }
+
+            return SetPixels(image, pixels);
+        }
+
+        #endregion
+
         #region Pixels
+
+        /// <summary>
+        /// Replaces the R, G and B of every pixel with what change gives for it (each clamped to
+        /// 0 to 255), keeping its alpha.
+        /// </summary>
+        static Bitmap MapPixels(Bitmap image, Func<Color, double[]> change)
+        {
+            int[] pixels = GetPixels(image);
+
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                Color c = Color.FromArgb(pixels[i]);
+                double[] rgb = change(c);
+                pixels[i] = Color.FromArgb(c.A, Clamp(rgb[0]), Clamp(rgb[1]), Clamp(rgb[2])).ToArgb();
+            }
+
+            return SetPixels(image, pixels);
+        }
+
+        static Bitmap MapChannels(Bitmap image, Func<double, double> change)
+        {
+            return MapPixels(image, p => new[] { change(p.R), change(p.G), change(p.B) });
+        }
+
+        static int Clamp(double value)
+        {
+            return (int)Math.Max(0, Math.Min(255, Math.Round(value)));
+        }
 
         /// <summary>
         /// The image's pixels as 32bpp ARGB values, row by row.

@@ -28,7 +28,11 @@ namespace Pixelizer.Helpers
             new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.Resize, ImageOperations.Pixelate },
             new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.RemoveBackground },
             new Func<Bitmap, Settings, Bitmap>[] { ImageOperations.Blur, ImageOperations.MapToPalette },
-            new Func<Bitmap, Settings, Bitmap>[] { }
+            new Func<Bitmap, Settings, Bitmap>[]
+            {
+                ImageOperations.Hue, ImageOperations.Saturation, ImageOperations.Brightness, ImageOperations.Contrast,
+                ImageOperations.Gamma, ImageOperations.Highlight, ImageOperations.Outline
+            }
         };
     }
 }

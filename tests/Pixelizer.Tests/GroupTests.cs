@@ -122,5 +122,77 @@ namespace Pixelizer.Tests
                 Assert.False(ui.Settings.LoadedPalette);
             }
         }
+
+        [Fact]
+        public void ColourSettingsChangeTheImageAndFiftyLeavesIt()
+        {
+            using (Ui ui = new Ui())
+            {
+                Func<double> mean = () => Pixels(ui.After).Average(c => c.R + c.G + c.B);
+                Func<double> spread = () => Pixels(ui.After).Max(c => c.R + c.G + c.B) - Pixels(ui.After).Min(c => c.R + c.G + c.B);
+                ui.Open(ui.Save(Gradient(), "gradient.png"));
+                Color[] unchanged = Pixels(ui.After);
+                double brightness = mean(), contrast = spread();
+
+                ui.Send("changeHue", "75");
+                Assert.NotEqual(unchanged[0].GetHue(), ui.After.GetPixel(0, 0).GetHue());
+                ui.Send("changeHue", "50");
+                ui.Send("changeSaturation", "0");
+                Assert.All(Pixels(ui.After), c => Assert.True(c.R == c.G && c.G == c.B));
+                ui.Send("changeSaturation", "50");
+                ui.Send("changeBrightness", "30");
+                Assert.True(mean() < brightness);
+                ui.Send("changeBrightness", "50");
+                ui.Send("changeContrast", "30");
+                Assert.True(spread() < contrast);
+                ui.Send("changeContrast", "50");
+                ui.Send("changeGamma", "70");
+                Assert.True(mean() > brightness);
+                ui.Send("changeGamma", "50");
+                Assert.Equal(unchanged, Pixels(ui.After));
+            }
+        }
+
+        [Fact]
+        public void HighlightTurnsOnlyTheBrightPixels()
+        {
+            using (Ui ui = new Ui())
+            {
+                ui.Open(ui.Save(FormMainTests.Plain(), "plain.png"));
+                // The palette made with the ground removed is dropped, to make one with it
+                ui.Send("changeRemoveBackground", "false");
+                ui.Send("changeColours", "20");
+                ui.Send("changeHighlight", "true");
+                ui.Send("changeHighlightThreshold", "200");
+                ui.Send("changeHighlightIntensity", "100");
+                ui.Send("changeHighlightColour", "0,0,255");
+
+                Assert.Equal(Color.Red.ToArgb(), ui.After.GetPixel(3, 3).ToArgb());
+                Assert.Equal(Color.FromArgb(48, 96, 192).ToArgb(), ui.After.GetPixel(10, 10).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void OutlineGrowsWithItsThicknessAndDiagonals()
+        {
+            using (Ui ui = new Ui())
+            {
+                Bitmap square = new Bitmap(40, 40, PixelFormat.Format32bppArgb);
+                using (Graphics g = Graphics.FromImage(square))
+                    g.FillRectangle(Brushes.Green, 12, 12, 16, 16);
+                Func<int, int, bool> red = (x, y) => ui.After.GetPixel(x, y).ToArgb() == Color.Red.ToArgb();
+                ui.Open(ui.Save(square, "square.png"));
+                ui.Send("changeOutline", "true");
+                ui.Send("changeOutlineColour", "0,0,255");
+                Assert.True(red(2, 4));
+                Assert.False(red(1, 4) || red(2, 2));
+
+                ui.Send("changeOutlineEdges", "true");
+                Assert.True(red(2, 2));
+                ui.Send("changeOutlineThickness", "2");
+                Assert.True(red(1, 4));
+                Assert.False(red(0, 4));
+            }
+        }
     }
 }

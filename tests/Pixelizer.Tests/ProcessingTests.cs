@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -79,6 +80,51 @@ namespace Pixelizer.Tests
             settings.DitherStrength = 100;
             Bitmap dithered = ImageOperations.MapToPalette(Row(dark, dark, dark, dark), settings);
             Assert.Contains(255, Enumerable.Range(0, 4).Select(x => (int)dithered.GetPixel(x, 0).R));
+        }
+
+        [Fact]
+        public void ColourOperationsLeaveTheImageAtFiftyAndWorkAtTheEnds()
+        {
+            Color[] row = { Color.FromArgb(10, 200, 30), Color.FromArgb(128, 64, 250, 5), Color.Black, Color.White };
+            Func<Settings, Bitmap> colours = settings =>
+            {
+                Bitmap image = Row(row);
+                foreach (Func<Bitmap, Settings, Bitmap> operation in OperationLists.Operations[(int)OperationLists.SettingsIndex.Colours])
+                    image = operation(image, settings);
+                return image;
+            };
+
+            Bitmap neutral = colours(new Settings());
+            Assert.Equal(row.Select(c => c.ToArgb()), Enumerable.Range(0, 4).Select(x => neutral.GetPixel(x, 0).ToArgb()));
+
+            foreach (int end in new[] { 0, 100 })
+            {
+                Bitmap ends = colours(new Settings { Hue = end, Saturation = end, Brightness = end, Contrast = end, Gamma = end });
+                Assert.Equal(128, ends.GetPixel(1, 0).A);
+            }
+            Bitmap grey = colours(new Settings { Saturation = 0 });
+            Assert.Equal(grey.GetPixel(0, 0).R, grey.GetPixel(0, 0).B);
+        }
+
+        [Fact]
+        public void HighlightStartsAtItsThreshold()
+        {
+            Settings settings = new Settings { Highlight = true, HighlightThreshold = 100, HighlightIntensity = 50, HighlightColour = new RGB(0, 0, 0) };
+            Bitmap result = ImageOperations.Highlight(Row(Color.FromArgb(100, 100, 100), Color.FromArgb(99, 100, 100)), settings);
+
+            Assert.Equal(Color.FromArgb(50, 50, 50).ToArgb(), result.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(99, 100, 100).ToArgb(), result.GetPixel(1, 0).ToArgb());
+        }
+
+        [Fact]
+        public void OutlineGoesFromInsideToOutsidePixelsByAlpha()
+        {
+            Settings settings = new Settings { OutlineImage = true, OutlineInAlphaThreshold = 128, OutlineOutAlphaThreshold = 50 };
+            Color[] row = { Color.FromArgb(50, 0, 0, 0), Color.FromArgb(128, 0, 0, 0), Color.FromArgb(51, 0, 0, 0), Color.FromArgb(127, 0, 0, 0), Color.Transparent };
+            Bitmap result = ImageOperations.Outline(Row(row), settings);
+
+            // Only the first pixel is outside (51 is not) and touches an inside one (127 is not)
+            Assert.Equal(new[] { 255, 128, 51, 127, 0 }, Enumerable.Range(0, 5).Select(x => (int)result.GetPixel(x, 0).A));
         }
 
         [Fact]
