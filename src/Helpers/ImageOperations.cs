@@ -155,7 +155,7 @@ namespace Pixelizer.Helpers
             List<RGB> palette = settings.palette.Colours;
 
             if (palette.Count == 0)
-                palette.AddRange(MedianCut(pixels.Select(p => Color.FromArgb(p)).Where(c => c.A > 0).ToList(), settings.NumberOfColours));
+                palette.AddRange(MedianCut(pixels.Select(p => Color.FromArgb(p)).Where(c => c.A > 0).Distinct().ToList(), settings.NumberOfColours));
 
             float strength = settings.DitherStrength / 100f;
             float[][] error = pixels.Select(p => new float[3]).ToArray();
@@ -190,7 +190,8 @@ namespace Pixelizer.Helpers
         }
 
         /// <summary>
-        /// Up to count colours for the given ones: the box of colours with the widest channel is
+        /// Up to count colours for the given distinct ones, so that a colour's share of the image
+        /// does not hide the others: the box of colours with the widest channel is
         /// split at its median until there are count boxes, or none has two colours; each box
         /// gives its average.
         /// </summary>
