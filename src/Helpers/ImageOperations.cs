@@ -87,8 +87,19 @@ namespace Pixelizer.Helpers
             double largest = Math.Sqrt(3 * 255 * 255);
             bool[] matches = pixels.Select(p => Distance(Color.FromArgb(p), background) / largest <= settings.RemoveThreshold).ToArray();
 
-            // A 4-neighbour flood fill from the top-left pixel, or every match at once
-            Stack<int> open = new Stack<int>(settings.RemoveGlobal ? Enumerable.Range(0, pixels.Length) : new[] { 0 });
+            if (settings.RemoveGlobal)
+            {
+                for (int i = 0; i < pixels.Length; i++)
+                {
+                    if (matches[i])
+                        pixels[i] = 0;
+                }
+
+                return SetPixels(image, pixels);
+            }
+
+            // A 4-neighbour flood fill from the top-left pixel through matching pixels
+            Stack<int> open = new Stack<int>(new[] { 0 });
             while (open.Count > 0)
             {
                 int i = open.Pop();
@@ -98,8 +109,6 @@ namespace Pixelizer.Helpers
                 matches[i] = false;
                 pixels[i] = 0;
 
-                if (settings.RemoveGlobal)
-                    continue;
                 if (i % image.Width > 0)
                     open.Push(i - 1);
                 if (i % image.Width < image.Width - 1)
