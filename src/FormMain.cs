@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.IO;
 using System.Web.Script.Serialization;
@@ -87,6 +88,22 @@ namespace Pixelizer
         }
 
         /// <summary>
+        /// The format an image is saved in, from its file's extension: BMP, JPEG, or PNG for any
+        /// other.
+        /// </summary>
+        ImageFormat FormatOf(string filename)
+        {
+            string extension = Path.GetExtension(filename).ToLowerInvariant();
+
+            if (extension == ".bmp")
+                return ImageFormat.Bmp;
+            if (extension == ".jpg" || extension == ".jpeg")
+                return ImageFormat.Jpeg;
+
+            return ImageFormat.Png;
+        }
+
+        /// <summary>
         /// Resets every field that SaveSettings and LoadSettings handle, then pushes the values to
         /// the page. New settings need a default here as well.
         /// </summary>
@@ -146,55 +163,56 @@ namespace Pixelizer
             {
                 try
                 {
-                    StreamWriter sw = new StreamWriter(sfd.FileName);
-
-                    sw.WriteLine(Settings.Highlight ? 1 : 0);
-                    sw.WriteLine(Settings.HighlightColour.ToString());
-                    // Floats are written with the current culture, and float.Parse in LoadSettings
-                    // uses the current culture too. A file saved where the decimal separator is a
-                    // comma only parses where a comma is also the separator.
-                    sw.WriteLine(Settings.HighlightIntensity);
-                    sw.WriteLine(Settings.HighlightThreshold);
-                    sw.WriteLine(Settings.Blur ? 1 : 0);
-                    sw.WriteLine(Settings.BlurPasses);
-
-                    sw.WriteLine(Settings.Hue);
-                    sw.WriteLine(Settings.Saturation);
-                    sw.WriteLine(Settings.Brightness);
-                    sw.WriteLine(Settings.Contrast);
-                    sw.WriteLine(Settings.Gamma);
-
-                    sw.WriteLine(Settings.RemoveBackground ? 1 : 0);
-                    sw.WriteLine(Settings.RemoveGlobal ? 1 : 0);
-                    sw.WriteLine(Settings.RemoveThreshold);
-
-                    // The palette is a count line followed by that many colour lines. For example,
-                    // three colours take four lines before NumberOfColours.
-                    sw.WriteLine(Settings.palette.Colours.Count);
-                    foreach (RGB r in Settings.palette.Colours)
+                    using (StreamWriter sw = new StreamWriter(sfd.FileName))
                     {
-                        sw.WriteLine(r.ToString());
+                        sw.WriteLine(Settings.Highlight ? 1 : 0);
+                        sw.WriteLine(Settings.HighlightColour.ToString());
+                        // Floats are written with the current culture, and float.Parse in LoadSettings
+                        // uses the current culture too. A file saved where the decimal separator is a
+                        // comma only parses where a comma is also the separator.
+                        sw.WriteLine(Settings.HighlightIntensity);
+                        sw.WriteLine(Settings.HighlightThreshold);
+                        sw.WriteLine(Settings.Blur ? 1 : 0);
+                        sw.WriteLine(Settings.BlurPasses);
+
+                        sw.WriteLine(Settings.Hue);
+                        sw.WriteLine(Settings.Saturation);
+                        sw.WriteLine(Settings.Brightness);
+                        sw.WriteLine(Settings.Contrast);
+                        sw.WriteLine(Settings.Gamma);
+
+                        sw.WriteLine(Settings.RemoveBackground ? 1 : 0);
+                        sw.WriteLine(Settings.RemoveGlobal ? 1 : 0);
+                        sw.WriteLine(Settings.RemoveThreshold);
+
+                        // The palette is a count line followed by that many colour lines. For example,
+                        // three colours take four lines before NumberOfColours.
+                        sw.WriteLine(Settings.palette.Colours.Count);
+                        foreach (RGB r in Settings.palette.Colours)
+                        {
+                            sw.WriteLine(r.ToString());
+                        }
+
+                        sw.WriteLine(Settings.NumberOfColours);
+                        sw.WriteLine(Settings.DitherStrength);
+
+                        sw.WriteLine(Settings.PixelSizeH);
+                        sw.WriteLine(Settings.PixelSizeV);
+
+                        sw.WriteLine(Settings.MaintainAspectRatio ? 1 : 0);
+                        sw.WriteLine(Settings.ResizeImage ? 1 : 0);
+                        sw.WriteLine(Settings.ResizeWidth);
+                        sw.WriteLine(Settings.ResizeHeight);
+
+                        sw.WriteLine(Settings.OutlineImage ? 1 : 0);
+                        sw.WriteLine(Settings.OutlineColour.ToString());
+                        sw.WriteLine(Settings.OutlineInAlphaThreshold);
+                        sw.WriteLine(Settings.OutlineOutAlphaThreshold);
+                        sw.WriteLine(Settings.OutlineOnDiagonals ? 1 : 0);
+                        sw.WriteLine(Settings.OutlineWidth);
+
+                        sw.Close();
                     }
-
-                    sw.WriteLine(Settings.NumberOfColours);
-                    sw.WriteLine(Settings.DitherStrength);
-
-                    sw.WriteLine(Settings.PixelSizeH);
-                    sw.WriteLine(Settings.PixelSizeV);
-
-                    sw.WriteLine(Settings.MaintainAspectRatio ? 1 : 0);
-                    sw.WriteLine(Settings.ResizeImage ? 1 : 0);
-                    sw.WriteLine(Settings.ResizeWidth);
-                    sw.WriteLine(Settings.ResizeHeight);
-
-                    sw.WriteLine(Settings.OutlineImage ? 1 : 0);
-                    sw.WriteLine(Settings.OutlineColour.ToString());
-                    sw.WriteLine(Settings.OutlineInAlphaThreshold);
-                    sw.WriteLine(Settings.OutlineOutAlphaThreshold);
-                    sw.WriteLine(Settings.OutlineOnDiagonals ? 1 : 0);
-                    sw.WriteLine(Settings.OutlineWidth);
-
-                    sw.Close();
                 }
                 catch (Exception ex)
                 {
@@ -217,53 +235,54 @@ namespace Pixelizer
             {
                 try
                 {
-                    StreamReader sr = new StreamReader(ofd.FileName);
-
-                    // Any line other than "1" reads as false, including null at the end of a short
-                    // file. A missing numeric line makes int.Parse throw.
-                    Settings.Highlight = sr.ReadLine() == "1";
-                    Settings.HighlightColour = new RGB(sr.ReadLine());
-                    Settings.HighlightIntensity = float.Parse(sr.ReadLine());
-                    Settings.HighlightThreshold = int.Parse(sr.ReadLine());
-                    Settings.Blur = sr.ReadLine() == "1";
-                    Settings.BlurPasses = int.Parse(sr.ReadLine());
-
-                    Settings.Hue = int.Parse(sr.ReadLine());
-                    Settings.Saturation = int.Parse(sr.ReadLine());
-                    Settings.Brightness = int.Parse(sr.ReadLine());
-                    Settings.Contrast = int.Parse(sr.ReadLine());
-                    Settings.Gamma = int.Parse(sr.ReadLine());
-
-                    Settings.RemoveBackground = sr.ReadLine() == "1";
-                    Settings.RemoveGlobal = sr.ReadLine() == "1";
-                    Settings.RemoveThreshold = float.Parse(sr.ReadLine());
-
-                    int length = int.Parse(sr.ReadLine());
-                    Settings.palette = new Palette();
-                    for (int i = 0; i < length; i++)
+                    using (StreamReader sr = new StreamReader(ofd.FileName))
                     {
-                        Settings.palette.Colours.Add(new RGB(sr.ReadLine()));
+                        // Any line other than "1" reads as false, including null at the end of a short
+                        // file. A missing numeric line makes int.Parse throw.
+                        Settings.Highlight = sr.ReadLine() == "1";
+                        Settings.HighlightColour = new RGB(sr.ReadLine());
+                        Settings.HighlightIntensity = float.Parse(sr.ReadLine());
+                        Settings.HighlightThreshold = int.Parse(sr.ReadLine());
+                        Settings.Blur = sr.ReadLine() == "1";
+                        Settings.BlurPasses = int.Parse(sr.ReadLine());
+
+                        Settings.Hue = int.Parse(sr.ReadLine());
+                        Settings.Saturation = int.Parse(sr.ReadLine());
+                        Settings.Brightness = int.Parse(sr.ReadLine());
+                        Settings.Contrast = int.Parse(sr.ReadLine());
+                        Settings.Gamma = int.Parse(sr.ReadLine());
+
+                        Settings.RemoveBackground = sr.ReadLine() == "1";
+                        Settings.RemoveGlobal = sr.ReadLine() == "1";
+                        Settings.RemoveThreshold = float.Parse(sr.ReadLine());
+
+                        int length = int.Parse(sr.ReadLine());
+                        Settings.palette = new Palette();
+                        for (int i = 0; i < length; i++)
+                        {
+                            Settings.palette.Colours.Add(new RGB(sr.ReadLine()));
+                        }
+
+                        Settings.NumberOfColours = int.Parse(sr.ReadLine());
+                        Settings.DitherStrength = int.Parse(sr.ReadLine());
+
+                        Settings.PixelSizeH = int.Parse(sr.ReadLine());
+                        Settings.PixelSizeV = int.Parse(sr.ReadLine());
+
+                        Settings.MaintainAspectRatio = sr.ReadLine() == "1";
+                        Settings.ResizeImage = sr.ReadLine() == "1";
+                        Settings.ResizeWidth = int.Parse(sr.ReadLine());
+                        Settings.ResizeHeight = int.Parse(sr.ReadLine());
+
+                        Settings.OutlineImage = sr.ReadLine() == "1";
+                        Settings.OutlineColour = new RGB(sr.ReadLine());
+                        Settings.OutlineInAlphaThreshold = int.Parse(sr.ReadLine());
+                        Settings.OutlineOutAlphaThreshold = int.Parse(sr.ReadLine());
+                        Settings.OutlineOnDiagonals = sr.ReadLine() == "1";
+                        Settings.OutlineWidth = int.Parse(sr.ReadLine());
+
+                        sr.Close();
                     }
-
-                    Settings.NumberOfColours = int.Parse(sr.ReadLine());
-                    Settings.DitherStrength = int.Parse(sr.ReadLine());
-
-                    Settings.PixelSizeH = int.Parse(sr.ReadLine());
-                    Settings.PixelSizeV = int.Parse(sr.ReadLine());
-
-                    Settings.MaintainAspectRatio = sr.ReadLine() == "1";
-                    Settings.ResizeImage = sr.ReadLine() == "1";
-                    Settings.ResizeWidth = int.Parse(sr.ReadLine());
-                    Settings.ResizeHeight = int.Parse(sr.ReadLine());
-
-                    Settings.OutlineImage = sr.ReadLine() == "1";
-                    Settings.OutlineColour = new RGB(sr.ReadLine());
-                    Settings.OutlineInAlphaThreshold = int.Parse(sr.ReadLine());
-                    Settings.OutlineOutAlphaThreshold = int.Parse(sr.ReadLine());
-                    Settings.OutlineOnDiagonals = sr.ReadLine() == "1";
-                    Settings.OutlineWidth = int.Parse(sr.ReadLine());
-
-                    sr.Close();
 
                     // Update the interface
                     UpdateSettings();
@@ -503,7 +522,11 @@ namespace Pixelizer
         private void FormMain_SizeChanged(object sender, EventArgs e)
         {
             // Leaves 380 px at the right for the browser panel. With the minimum form width of
-            // 800, the splitter sits at 420.
+            // 800, the splitter sits at 420. A minimized window reports a smaller width, so the
+            // splitter stays where it is until the window is restored.
+            if (this.WindowState == FormWindowState.Minimized)
+                return;
+
             splitContainerMain.SplitterDistance = this.Size.Width - 380;
         }
 
@@ -812,11 +835,14 @@ namespace Pixelizer
             try
             {
                 // Save stays disabled until an image is opened, so Filename is set by the time
-                // this runs.
+                // this runs. The image is written beside it first, so a failed save leaves the
+                // opened file as it was.
+                pictureBoxWithInterpolationModeTransformed.Image.Save(Filename + ".saving", FormatOf(Filename));
+
                 if (File.Exists(Filename))
                     File.Delete(Filename);
 
-                pictureBoxWithInterpolationModeTransformed.Image.Save(Filename);
+                File.Move(Filename + ".saving", Filename);
 
                 Helper.HasMadeChanges = false;
             }
@@ -837,7 +863,7 @@ namespace Pixelizer
             {
                 try
                 {
-                    pictureBoxWithInterpolationModeTransformed.Image.Save(sfd.FileName);
+                    pictureBoxWithInterpolationModeTransformed.Image.Save(sfd.FileName, FormatOf(sfd.FileName));
 
                     Helper.HasMadeChanges = false;
                 }
@@ -922,15 +948,15 @@ namespace Pixelizer
                         if (img != null)
                             img.Dispose();
 
-                        // Any exception skips just that file with no message. A failure before the
-                        // move leaves the source untouched. A failure in Save after the move
-                        // leaves only the .bak copy.
+                        // Any exception skips just that file and says so. A failure before the move
+                        // leaves the source untouched. A failure in Save after the move leaves
+                        // only the .bak copy.
                         File.Move(f, f + ".bak");
-                        Helper.BackgroundImage.Save(f);
+                        Helper.BackgroundImage.Save(f, FormatOf(f));
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        MessageBox.Show("Could not convert " + f + " - " + ex.Message, TITLE);
                     }
                 }
             }

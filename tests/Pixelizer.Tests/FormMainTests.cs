@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -78,7 +79,16 @@ namespace Pixelizer.Tests
             {
                 string path = ui.Save(Plain(), "plain.png");
                 string other = Path.Combine(ui.Folder, "other.png");
-                ui.Open(path);
+                ToolStripMenuItem save = ui.Field<ToolStripMenuItem>("saveToolStripMenuItem");
+
+                // Save while the first run is under way, before the After box has an image, fails
+                // and keeps the opened file
+                ui.Click("livePreviewToolStripMenuItem");
+                ui.Helper.Worker.DoWork += (sender, e) => ui.Form.Invoke((Action)save.PerformClick);
+                ui.Open(path, null, "OK");
+                Assert.Equal("Pixelizer: OK", ui.Dialogs[1]);
+                Assert.Equal(new Size(120, 90), SizeOf(path));
+
                 ui.Click("saveToolStripMenuItem");
                 ui.Click("saveAsToolStripMenuItem", other, "Save");
 
