@@ -426,6 +426,19 @@ namespace Pixelizer
 
             if (ofd.ShowDialog() == DialogResult.OK)
             {
+                // Load the image first, so a file that is not an image is refused before anything
+                // changes
+                Bitmap bmp;
+                try
+                {
+                    bmp = new Bitmap(ofd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Could not open image - " + ex.Message, TITLE);
+                    return;
+                }
+
                 // Update the title
                 this.Text = TITLE + " [" + ofd.FileName + "]";
                 Filename = ofd.FileName;
@@ -442,8 +455,6 @@ namespace Pixelizer
                 if (Helper.Original != null)
                     Helper.Original.Dispose();
 
-                // Load the image
-                Bitmap bmp = new Bitmap(ofd.FileName);
                 // bmp is disposed on the next line, so the resized result must be a separate
                 // bitmap. The copy also releases the lock on the opened file, so it can later be
                 // overwritten by Save.

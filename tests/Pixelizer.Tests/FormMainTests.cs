@@ -256,10 +256,14 @@ namespace Pixelizer.Tests
                 File.Copy(path, Path.Combine(ui.Folder, "notes.pxl"));
                 ui.Send("loadPalette", "", path, "Open", null, "OK");
                 ui.Send("loadSettings", "", Path.ChangeExtension(path, ".pxl"), "Open", null, "OK");
+                File.Copy(path, Path.Combine(ui.Folder, "notes.png"));
+                ui.Open(Path.ChangeExtension(path, ".png"), null, "OK");
 
                 Assert.Equal("Pixelizer: OK", ui.Dialogs[1]);
                 Assert.Equal("Pixelizer: OK", ui.Dialogs[3]);
+                Assert.Equal("Pixelizer: OK", ui.Dialogs[5]);
                 Assert.False(ui.Settings.LoadedPalette);
+                Assert.Equal("Pixelizer", ui.Form.Text);
             }
         }
     }
