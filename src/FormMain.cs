@@ -922,7 +922,7 @@ namespace Pixelizer
         /// Batch convert runs each selected file through the current settings. It renames the
         /// source to "&lt;name&gt;.bak" and writes the result under the original name.
         /// </summary>
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void batchConvertToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Batches a group of files to the currently set settings
             OpenFileDialog ofd = new OpenFileDialog();

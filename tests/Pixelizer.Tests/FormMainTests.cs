@@ -104,7 +104,7 @@ namespace Pixelizer.Tests
             {
                 string first = ui.Save(Plain(), "first.png");
                 string second = ui.Save(Plain(40, 40), "second.png");
-                ui.Click("toolStripMenuItem2", "\"" + first + "\" \"" + second + "\"", "Open");
+                ui.Click("batchConvertToolStripMenuItem", "\"" + first + "\" \"" + second + "\"", "Open");
 
                 Assert.Equal(new Size(30, 23), SizeOf(first));
                 Assert.Equal(new Size(10, 10), SizeOf(second));
