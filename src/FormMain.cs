@@ -301,7 +301,7 @@ namespace Pixelizer
         void UpdateSettings()
         {
             // Send everything back to the interface
-            JavaScriptSerializer def = new JavaScriptSerializer();
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
 
             var settings = new
             {
@@ -335,7 +335,7 @@ namespace Pixelizer
                 outlineThickness = Settings.OutlineWidth
             };
 
-            string json = def.Serialize(settings);
+            string json = serializer.Serialize(settings);
             // Serialized JSON is a valid JavaScript object literal, so it is spliced straight in
             // as the argument.
             EvaluateScript("updateSettings(" + json + ");");
