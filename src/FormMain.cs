@@ -83,7 +83,7 @@ namespace Pixelizer
         {
             using (var jsctx = new AutoJSContext(Browser.Window))
             {
-                JsVal ret = jsctx.EvaluateScript(command, this.Browser.Window.DomWindow);
+                jsctx.EvaluateScript(command, this.Browser.Window.DomWindow);
             }
         }
 
@@ -931,13 +931,11 @@ namespace Pixelizer
 
             if (ofd.ShowDialog() == DialogResult.OK)
             {
-                string[] toOpen = ofd.FileNames;
-
-                foreach (string f in toOpen)
+                foreach (string f in ofd.FileNames)
                 {
                     try
                     {
-                        Image img;
+                        Bitmap img;
 
                         // The data is copied into a new Bitmap and the file-backed one is
                         // disposed. A Bitmap built from a file keeps that file locked, and
@@ -947,7 +945,7 @@ namespace Pixelizer
                             img = new Bitmap(bmp);
                         }
 
-                        Helper.DoOperations((Bitmap)img);
+                        Helper.DoOperations(img);
 
                         // An older .bak from a previous run is deleted first, because File.Move
                         // throws if the target already exists.
