@@ -111,7 +111,7 @@ namespace Pixelizer
         {
             // Clear the interface, then apply it to the image
             Settings.Highlight = false;
-            Settings.HighlightColour = new RGB(255, 255, 255);
+            Settings.HighlightColour = new RGB(RGB.White);
             Settings.HighlightIntensity = 50f;
             Settings.HighlightThreshold = 250;
             Settings.Blur = false;

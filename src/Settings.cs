@@ -9,7 +9,7 @@ namespace Pixelizer
         #region Colours
 
         public bool Highlight = false;
-        public RGB HighlightColour = new RGB(255, 255, 255);
+        public RGB HighlightColour = new RGB(RGB.White);
         public float HighlightIntensity = 50f;
         public int HighlightThreshold = 250;
 
