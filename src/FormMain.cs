@@ -210,8 +210,6 @@ namespace Pixelizer
                         sw.WriteLine(Settings.OutlineOutAlphaThreshold);
                         sw.WriteLine(Settings.OutlineOnDiagonals ? 1 : 0);
                         sw.WriteLine(Settings.OutlineWidth);
-
-                        sw.Close();
                     }
                 }
                 catch (Exception ex)
@@ -280,8 +278,6 @@ namespace Pixelizer
                         Settings.OutlineOutAlphaThreshold = int.Parse(sr.ReadLine());
                         Settings.OutlineOnDiagonals = sr.ReadLine() == "1";
                         Settings.OutlineWidth = int.Parse(sr.ReadLine());
-
-                        sr.Close();
                     }
 
                     // Update the interface
